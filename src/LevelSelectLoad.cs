@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelSelectLoad : MonoBehaviour
+{
+    public GameObject[] m_footPrintImages;
+    public BRAVARO.LevelManager lvManager;
+
+    void Start()
+    {
+        print(m_footPrintImages.Length);
+        int index = 0;
+        // Starts at 1, leaving index 0 unused in the arrays; they seem to be indexed by build
+        // index.
+        for (int i = 1; i < lvManager.m_levelComplete.Length; i++)
+        {
+            int tempCounter = 0;
+            if (lvManager.m_levelComplete[i])
+            {
+                tempCounter++;
+            }
+
+            if (lvManager.m_optimalTurns[i])
+            {
+                tempCounter++;
+            }
+
+            if (lvManager.m_catNipCollected[i])
+            {
+                tempCounter++;
+            }
+
+            // Three footprint images per level; earned ones are coloured yellow first.
+            for (int j = 0; j < tempCounter; j++)
+            {
+                m_footPrintImages[index++].GetComponent<Image>().color = Color.yellow;
+            }
+
+            // Skips unearned slots so the next level starts on its own three.
+            index += 3 - tempCounter;
+        }
+    }
+}
