@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -144,14 +143,7 @@ namespace UnityEngine
         internal static void Call(object target, string method, object arg = null)
         {
             var info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                info?.Invoke(target, info.GetParameters().Length == 0 ? null : new[] { arg });
-            }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            info?.Invoke(target, info.GetParameters().Length == 0 ? null : new[] { arg });
         }
     }
 
