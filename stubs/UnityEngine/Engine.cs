@@ -41,30 +41,27 @@ namespace UnityEngine
             foreach (var routine in routines.ToList())
                 if (!routine.owner || !routine.owner.gameObject.live || !Resume(routine.stack))
                     routines.Remove(routine);
-            foreach (var obj in doomed.ToList())
-            {
-                if (obj is GameObject go)
-                {
-                    go.SetActive(false);
-                    objects.Remove(go);
-                    go.components.ForEach(c => c.destroyed = true);
-                }
-                else if (obj is Component component)
-                    component.gameObject.components.Remove(component);
-                obj.destroyed = true;
-            }
+            doomed.ToList().ForEach(Kill);
             doomed.Clear();
+        }
+
+        private static void Kill(Object obj)
+        {
+            if (obj is GameObject go)
+            {
+                go.SetActive(false);
+                objects.Remove(go);
+                go.components.ForEach(c => c.destroyed = true);
+            }
+            else if (obj is Component component)
+                component.gameObject.components.Remove(component);
+            obj.destroyed = true;
         }
 
         /// <summary>Empties the world, as loading a scene does.</summary>
         internal static void Clear()
         {
-            foreach (var go in objects)
-            {
-                go.destroyed = true;
-                go.components.ForEach(c => c.destroyed = true);
-            }
-            objects.Clear();
+            objects.ToList().ForEach(Kill);
             doomed.Clear();
             routines.Clear();
             contacts.Clear();
