@@ -25,13 +25,11 @@ public class WinScreenController : MonoBehaviour
         optimalPathCountText.text = lvManager.optimalPathCount.ToString();
     }
 
-    void Start()
-    {
-        Init();
-    }
-
     private void OnEnable()
     {
+        // Hides the panels on every enable, so each showing starts from the beginning.
+        Init();
+
         //Save level complete bool into PlayerPrefs
         if (PlayerPrefs.GetInt("LevelComplete" + SceneManager.GetActiveScene().buildIndex) == 0)
         {

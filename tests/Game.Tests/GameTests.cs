@@ -182,6 +182,10 @@ public class GameTests
         Assert.Equal(new[] { true, true, false }, win.completeIcons.Select(icon => icon.activeSelf));
         Assert.True(win.completeIcons[0].GetComponent<ParticleSystem>().isPlaying);
         Assert.True(win.completeIcons[1].GetComponent<ParticleSystem>().isPlaying);
+        // Shown again, the panels start hidden once more.
+        win.gameObject.SetActive(false);
+        win.gameObject.SetActive(true);
+        Assert.Equal(180f, win.panelGos[0].transform.eulerAngles.z);
     }
 
     [Fact]
