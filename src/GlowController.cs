@@ -16,10 +16,8 @@ public class GlowController : MonoBehaviour
 
     private void Update()
     {
-        float thickness = m_spriteRender.material.GetFloat("_Thickness");
-        // PingPong swings between 0 and the max thickness, so the value read on the line above is
-        // always overwritten.
-        thickness = Mathf.PingPong(Time.time * m_glowSpeed, m_maxGlowThickness);
+        // PingPong swings between 0 and the max thickness.
+        float thickness = Mathf.PingPong(Time.time * m_glowSpeed, m_maxGlowThickness);
         // Keeps the pulse at 2 or more; with a max below 2 the result stays at the max.
         thickness = Mathf.Clamp(thickness, 2f, m_maxGlowThickness);
         m_spriteRender.material.SetFloat("_Thickness", thickness);
