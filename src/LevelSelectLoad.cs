@@ -14,30 +14,30 @@ public class LevelSelectLoad : MonoBehaviour
         // index.
         for (int i = 1; i < lvManager.m_levelComplete.Length; i++)
         {
-            int tempCounter = 0;
+            int earnedCount = 0;
             if (lvManager.m_levelComplete[i])
             {
-                tempCounter++;
+                earnedCount++;
             }
 
             if (lvManager.m_optimalTurns[i])
             {
-                tempCounter++;
+                earnedCount++;
             }
 
             if (lvManager.m_catNipCollected[i])
             {
-                tempCounter++;
+                earnedCount++;
             }
 
             // Three footprint images per level; earned ones are coloured yellow first.
-            for (int j = 0; j < tempCounter; j++)
+            for (int j = 0; j < earnedCount; j++)
             {
                 m_footPrintImages[index++].GetComponent<Image>().color = Color.yellow;
             }
 
             // Skips unearned slots so the next level starts on its own three.
-            index += 3 - tempCounter;
+            index += 3 - earnedCount;
         }
     }
 }
